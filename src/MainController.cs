@@ -60,7 +60,7 @@ public class MainController : MonoBehaviour
 		}
 
 		// Out-of-range or null entries leave every screen hidden, with no exception.
-		if (goScreen.Length > number && goScreen[number] != null)
+		if (number >= 0 && goScreen.Length > number && goScreen[number] != null)
 		{
 			goScreen[number].SetActive(true);
 		}
