@@ -25,8 +25,8 @@ public class MainController : MonoBehaviour
 	private bool zoom = false;
 	private float zoomStep = 0;
 	private float targDist = 0;
-	private float fTmp;
-	private Vector3 tmp;
+	private float distanceVelocity;
+	private Vector3 targetVelocity;
 	private Vector3 curTarget;
 
 	// Use this for initialization
@@ -102,11 +102,11 @@ public class MainController : MonoBehaviour
 				this.targDist = 0.0f;
 			}
 
-			this.distance = Mathf.SmoothDamp(this.distance, this.targDist, ref this.fTmp, 0.01f);
+			this.distance = Mathf.SmoothDamp(this.distance, this.targDist, ref this.distanceVelocity, 0.01f);
 		}
 
 		// Runs every frame, so distance keeps easing toward targDist after zoom stops.
-		this.distance = Mathf.SmoothDamp(this.distance, this.targDist, ref this.fTmp, 1.0f);
+		this.distance = Mathf.SmoothDamp(this.distance, this.targDist, ref this.distanceVelocity, 1.0f);
 
 		if (isGyroAvaliable)
 		{
@@ -114,7 +114,7 @@ public class MainController : MonoBehaviour
 			// frame.
 			this.transform.rotation = Quaternion.Slerp(this.transform.rotation, SensorHelper.rotation, Time.deltaTime * speed);
 
-            this.curTarget = Vector3.SmoothDamp(this.curTarget, this.target.position, ref this.tmp, 1.0f);
+            this.curTarget = Vector3.SmoothDamp(this.curTarget, this.target.position, ref this.targetVelocity, 1.0f);
             // The camera sits distance units behind the eased target along its own forward axis.
             this.transform.position = this.curTarget + this.transform.forward * -this.distance;
         }
