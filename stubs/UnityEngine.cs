@@ -166,7 +166,7 @@ namespace UnityEngine {
 		public static void Frame(float deltaTime) {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			for (int s = 0; s < 3; s++)
+			for (int s = 0; s < messages.Length; s++)
 				foreach (MonoBehaviour m in Behaviours())
 					if (m.stage <= s) {
 						m.stage = Math.Min(s + 1, 2);
